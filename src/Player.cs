@@ -2,6 +2,8 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
+public delegate void metodo();
+
 public class Player : MonoBehaviour
 {
 	public static float timeEntrada;
@@ -626,8 +628,6 @@ public class Player : MonoBehaviour
 		}
 		
 	}
-	
-	public delegate void metodo();
 	
 	float balaoT = -1;
 	
