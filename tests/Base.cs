@@ -7,6 +7,7 @@ using Xunit;
 
 // Each test starts from a fresh world, fresh game statics and a fresh data folder.
 public class Base : IDisposable {
+	protected static Servidor servidor = new Servidor();
 	protected string pasta = Path.Combine(Path.GetTempPath(), "bolaazul-teste-" + Guid.NewGuid().ToString("N"));
 
 	public Base() {
@@ -15,6 +16,7 @@ public class Base : IDisposable {
 		Player.fimGame = false;
 		Player.timeEntrada = 10;
 		Application.persistentDataPath = Path.Combine(pasta, "com.obtelix.bolaazul", "files");
+		Est.pathObtelix = servidor.url;
 	}
 
 	public void Dispose() {
@@ -23,11 +25,41 @@ public class Base : IDisposable {
 
 	protected string Arquivo(string nome) { return File.ReadAllText(Path.Combine(Est.pathPadrao, nome)); }
 
-	// The first scene, as the example builds it.
-	protected ECPNManager Boot() {
+	// The first scene, as the example builds it. With busca, the data files are already there and
+	// no date is stored, so the boot fetches the discount table.
+	protected ECPNManager Boot(bool busca = false) {
+		if(busca) {
+			Directory.CreateDirectory(Path.Combine(pasta, "LanriNex"));
+			foreach(string f in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Resources"), "*.txt"))
+				File.Copy(f, Path.Combine(pasta, "LanriNex", Path.GetFileName(f)));
+		}
 		new GameObject("preInicial").AddComponent<preInicial>();
 		ECPNManager e = new GameObject("ECPNManager").AddComponent<ECPNManager>();
 		Motor.Frame();
+		Motor.Frame();
 		return e;
+	}
+
+	protected static GameObject Obj(string nome, params Type[] tipos) {
+		GameObject g = new GameObject(nome);
+		foreach(Type t in tipos) typeof(GameObject).GetMethod("AddComponent").MakeGenericMethod(t).Invoke(g, null);
+		return g;
+	}
+
+	protected static T C<T>(string nome) where T : Component { return GameObject.Find(nome).GetComponent<T>(); }
+
+	protected static void Clica(string nome) { C<Botao>(nome).onClick(); }
+
+	// The title screen's objects that its scripts look up, as the scene holds them, started.
+	protected static void Titulo() {
+		Obj("interfac", typeof(Inicial), typeof(Animation), typeof(AudioSource));
+		foreach(string n in "duvScreen exitScreen faceScreen descontoScreen barraInf".Split(' ')) Obj(n);
+		Obj("circ", typeof(Animation));
+		foreach(string n in "pontos descont1 descont2 descont3 codigo loading".Split(' ')) Obj(n, typeof(tk2dTextMesh));
+		foreach(string n in "ok0 ok1 ok2 logo".Split(' ')) Obj(n, typeof(tk2dSprite)).GetComponent<tk2dSprite>().color = new Color(1, 1, 1, 0.3f);
+		Obj("TextInput", typeof(tk2dUITextInput));
+		foreach(string n in "btSom btDuv btExit okDuvBt noBt okBt optBt noFaceBt faceBt okFaceBt descontoBt okDesconto rankBt playBt playerBt portaBt btLoja".Split(' '))
+			Obj(n, typeof(tk2dSprite), typeof(Botao));
+		Motor.Frame();
 	}
 }
