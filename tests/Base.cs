@@ -50,15 +50,24 @@ public class Base : IDisposable {
 
 	protected static void Clica(string nome) { C<Botao>(nome).onClick(); }
 
+	// The comic prefab, as Prefabs/hq holds it.
+	protected static void PrefabHq() {
+		GameObject hq = Obj("hq", typeof(Animation), typeof(AudioSource), typeof(HQ));
+		foreach(string n in "q1 q2 q3 fase".Split(' ')) Obj(n, typeof(tk2dSprite)).transform.parent = hq.transform;
+		Obj("comp", typeof(tk2dTextMesh)).transform.parent = hq.transform;
+		Motor.Prefab("Prefabs/hq", hq);
+	}
+
 	// The title screen's objects that its scripts look up, as the scene holds them, started.
 	protected static void Titulo() {
 		Obj("interfac", typeof(Inicial), typeof(Animation), typeof(AudioSource));
 		foreach(string n in "duvScreen exitScreen faceScreen descontoScreen barraInf".Split(' ')) Obj(n);
-		Obj("circ", typeof(Animation));
+		Obj("circ", typeof(Animation)).transform.localScale = Vector3.zero;
 		foreach(string n in "pontos descont1 descont2 descont3 codigo loading".Split(' ')) Obj(n, typeof(tk2dTextMesh));
 		foreach(string n in "ok0 ok1 ok2 logo".Split(' ')) Obj(n, typeof(tk2dSprite)).GetComponent<tk2dSprite>().color = new Color(1, 1, 1, 0.3f);
 		Obj("TextInput", typeof(tk2dUITextInput));
-		foreach(string n in "btSom btDuv btExit okDuvBt noBt okBt optBt noFaceBt faceBt okFaceBt descontoBt okDesconto rankBt playBt playerBt portaBt btLoja".Split(' '))
+		PrefabHq();
+		foreach(string n in "btSom btDuv btExit okDuvBt noBt okBt optBt noFaceBt faceBt okFaceBt descontoBt okDesconto rankBt playBt playerBt portaBt btLoja homeBt homeOkBt okHQBt".Split(' '))
 			Obj(n, typeof(tk2dSprite), typeof(Botao));
 		Motor.Frame();
 	}
