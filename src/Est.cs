@@ -142,7 +142,7 @@ public static class Est
 		audioE.PlayOneShot(pauseC);
 		paused=false;
 		Time.timeScale=1;
-		if(GameObject.Find("marcelo").GetComponent<Player>().tPUp>0)
+		if(GameObject.Find("heroi").GetComponent<Player>().tPUp>0)
 			Player.powerMusic.Play();
 		else 
 			Player.mainMusic.Play();

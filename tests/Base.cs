@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -70,5 +72,57 @@ public class Base : IDisposable {
 		foreach(string n in "btSom btDuv btExit okDuvBt noBt okBt optBt noFaceBt faceBt okFaceBt descontoBt okDesconto rankBt playBt playerBt portaBt btLoja homeBt homeOkBt okHQBt".Split(' '))
 			Obj(n, typeof(tk2dSprite), typeof(Botao));
 		Motor.Frame();
+	}
+
+	// The game scene (game1..game3) after a boot: every object that Player, Est, InterfaceG and the
+	// level end look up, the runner heroi under tudo, and the prefabs its scripts load.
+	protected Player Fase(int nivel = 0) {
+		Boot();
+		Application.loadedLevelName = "game" + (nivel % 3 + 1);
+		Est.level = nivel;
+		PrefabHq();
+		Motor.Prefab("Prefabs/Bola", Obj("Bola", typeof(tk2dSprite), typeof(tk2dSpriteAnimator), typeof(Rigidbody), typeof(Collider), typeof(AudioSource), typeof(Bola)));
+		Motor.Prefab("Prefabs/pipoca", Obj("pipoca", typeof(tk2dSprite), typeof(Rigidbody), typeof(Collider), typeof(Pipoca)));
+		GameObject tudo = Obj("tudo", typeof(Dados));
+		tudo.GetComponent<Dados>().hFloors = Enumerable.Range(0, 10).Select(i => 10f + 40 * i).ToArray();
+		foreach(string n in "cenario fundo chao elements duvScreen exitScreen balao pauseScreen ultimaScreen endScreen".Split(' ')) Obj(n);
+		Obj("interfac", typeof(InterfaceG));
+		foreach(string n in "tutoScreen balaoFinal estaticos".Split(' ')) Obj(n, typeof(Animation));
+		foreach(string n in "btSom btDuv vida0 vida1 vida2 star fTimer titulo".Split(' ')) Obj(n, typeof(tk2dSprite));
+		foreach(string n in "numContP timeText scoreText loading".Split(' ')) Obj(n, typeof(tk2dTextMesh));
+		foreach(string n in "powerAnim marc Namorada".Split(' ')) Obj(n, typeof(tk2dSpriteAnimator));
+		Obj("Gorila", typeof(tk2dSpriteAnimator), typeof(Gorila));
+		Obj("pauseBt", typeof(tk2dSprite), typeof(tk2dUIItem), typeof(Botao));
+		Obj("bigPauseBt", typeof(Botao));
+		Transform fim = GameObject.Find("endScreen").transform;
+		foreach(string n in "pontos1 pontos2 pontosFase pontosBola pontosItens bolasDest itensCol tempoRes vidas pontosTempo pontosVidas".Split(' '))
+			Obj(n, typeof(tk2dTextMesh)).transform.parent = fim;
+		Obj("numCont", typeof(tk2dTextMesh), typeof(Animation)).transform.parent = fim;
+		foreach(string n in "item imgF nextFaseBt homeBt".Split(' ')) Obj(n, typeof(tk2dSprite), typeof(Botao)).transform.parent = fim;
+		Obj("ultimaOkBt", typeof(Botao)).transform.parent = GameObject.Find("ultimaScreen").transform;
+		GameObject h = Obj("heroi", typeof(AudioSource), typeof(CapsuleCollider), typeof(Rigidbody), typeof(tk2dSprite), typeof(tk2dSpriteAnimator), typeof(Player));
+		h.tag = "Player";
+		h.transform.parent = tudo.transform;
+		Motor.Frame();
+		return h.GetComponent<Player>();
+	}
+
+	// A scene object that the runner or a ball touches, tagged as the scene tags it.
+	protected static GameObject Peca(string tag, string nome = null) {
+		GameObject g = Obj(nome ?? tag, typeof(Collider), typeof(Animation), typeof(tk2dSprite));
+		g.tag = tag;
+		return g;
+	}
+
+	protected static void Bate(Component alvo, GameObject outro, float normalY = 1) {
+		alvo.gameObject.SendMessage("OnCollisionEnter", new Collision(outro, new Vector3(0, normalY, 0)));
+	}
+
+	protected static void Entra(Component alvo, GameObject outro, string msg = "OnTriggerStay") {
+		alvo.gameObject.SendMessage(msg, outro.GetComponent<Collider>());
+	}
+
+	protected static void Campo(object o, string nome, object v) {
+		o.GetType().GetField(nome, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, v);
 	}
 }
