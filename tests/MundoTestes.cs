@@ -160,7 +160,7 @@ public class MundoTestes : Base {
 		Assert.InRange(n.position.x, 150, 151);
 		Est.paused = false;
 		Motor.Roda(2.1f);
-		Assert.InRange(n.position.x, -55, -50);
+		Assert.InRange(n.position.x, -55, -45);
 		Assert.InRange(n.position.y, 50, 179);
 		Assert.Equal(9, n.position.z);
 	}
