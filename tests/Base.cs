@@ -50,6 +50,8 @@ public class Base : IDisposable {
 
 	protected static T C<T>(string nome) where T : Component { return GameObject.Find(nome).GetComponent<T>(); }
 
+	protected static string Sprite(string nome) { return C<tk2dSprite>(nome).atual; }
+
 	protected static void Clica(string nome) { C<Botao>(nome).onClick(); }
 
 	// The comic prefab, as Prefabs/hq holds it.

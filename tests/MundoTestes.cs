@@ -85,7 +85,7 @@ public class MundoTestes : Base {
 		Bate(b, p.gameObject);
 		Assert.Equal("die", Anim(b));
 		Motor.Frame();
-		Assert.Equal("vVazia", C<tk2dSprite>("vida2").atual);
+		Assert.Equal("vVazia", Sprite("vida2"));
 		b = NovaBola();
 		Player.fimGame = true;
 		Motor.Frame();
@@ -138,7 +138,7 @@ public class MundoTestes : Base {
 		Bate(pip.GetComponent<Pipoca>(), GameObject.Find("heroi"));
 		Assert.True(pip.collider.isTrigger);
 		Motor.Frame();
-		Assert.Equal("vVazia", C<tk2dSprite>("vida2").atual);
+		Assert.Equal("vVazia", Sprite("vida2"));
 		Bate(pip.GetComponent<Pipoca>(), Peca("chao"));
 		Assert.Equal("pipoca2", pip.GetComponent<tk2dSprite>().atual);
 		Motor.Roda(0.35f);

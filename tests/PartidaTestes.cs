@@ -3,7 +3,6 @@ using Xunit;
 
 // Playing a level: start, controls, hits, items, triggers, level end, continues, pause, smasher.
 public class PartidaTestes : Base {
-	static string Sprite(string nome) { return C<tk2dSprite>(nome).atual; }
 	static T Fim<T>(string nome) where T : Component { return Est.endScreen.transform.Find(nome).GetComponent<T>(); }
 
 	static void Passo(Player p, GameObject chao, float x, float y, bool segura = true) {

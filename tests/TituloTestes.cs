@@ -13,7 +13,7 @@ public class TituloTestes : Base {
 		int abriu = Est.d_abriu;
 		Titulo();
 		foreach(string t in new[] { "duvScreen", "exitScreen", "faceScreen", "descontoScreen" }) Assert.Equal(Vector3.one * 9999, Pos(t));
-		Assert.Equal("btSound", C<tk2dSprite>("btSom").atual);
+		Assert.Equal("btSound", Sprite("btSom"));
 		Assert.Equal(abriu + 1, Est.d_abriu);
 		Assert.Equal(-52, Pos("barraInf").y, 0);
 		Animation a = C<Animation>("interfac");
@@ -33,7 +33,7 @@ public class TituloTestes : Base {
 		Est.som = false;
 		Titulo();
 		Assert.Null(GameObject.Find("faceBt"));
-		Assert.Equal("btSoundoff", C<tk2dSprite>("btSom").atual);
+		Assert.Equal("btSoundoff", Sprite("btSom"));
 		Assert.Equal(Vector3.zero, Pos("barraInf"));
 		Motor.Roda(3.1f);
 		Assert.Equal(9999, Pos("faceScreen").z);
@@ -50,29 +50,29 @@ public class TituloTestes : Base {
 		Input.teclas.Add(KeyCode.A);
 		Motor.Frame();
 		Assert.Equal(-7, Pos("exitScreen").z);
-		Assert.Equal("btExit2", C<tk2dSprite>("btExit").atual);
+		Assert.Equal("btExit2", Sprite("btExit"));
 	}
 
 	[Fact]
 	public void BotoesDoMenu() {
 		Titulo();
 		Clica("btSom");
-		Assert.Equal("btSoundoff", C<tk2dSprite>("btSom").atual);
+		Assert.Equal("btSoundoff", Sprite("btSom"));
 		Assert.True(AudioListener.pause);
 		Clica("btSom");
-		Assert.Equal("btSound", C<tk2dSprite>("btSom").atual);
+		Assert.Equal("btSound", Sprite("btSom"));
 		Assert.False(AudioListener.pause);
 		Clica("btDuv");
 		Assert.Equal(-6, Pos("duvScreen").z);
-		Assert.Equal("totorial", C<tk2dSprite>("logo").atual);
+		Assert.Equal("totorial", Sprite("logo"));
 		Clica("okDuvBt");
 		Assert.Equal(9999, Pos("duvScreen").z);
-		Assert.Equal("btDuv", C<tk2dSprite>("btDuv").atual);
+		Assert.Equal("btDuv", Sprite("btDuv"));
 		Clica("btExit");
 		Assert.Equal(-7, Pos("exitScreen").z);
 		Clica("noBt");
 		Assert.Equal(9999, Pos("exitScreen").z);
-		Assert.Equal("btExit", C<tk2dSprite>("btExit").atual);
+		Assert.Equal("btExit", Sprite("btExit"));
 		Clica("okBt");
 		Assert.True(Application.saiu);
 		Clica("optBt");
