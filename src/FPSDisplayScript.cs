@@ -12,14 +12,14 @@ public GUIStyle textStyle;
 // Use this for initialization
 void Start()
 {
-timeA = Time.timeSinceLevelLoad;
+timeA = Time.time;
 	DontDestroyOnLoad (this);
 }
 
 // Update is called once per frame
 void Update()
 {
-if (Time.timeSinceLevelLoad - timeA <= 1)
+if (Time.time - timeA <= 1)
 {
 fps++;
 }
@@ -27,7 +27,7 @@ else
 {
 lastFPS=fps+1;
 
-timeA = Time.timeSinceLevelLoad;
+timeA = Time.time;
 fps=0;
 }
 }

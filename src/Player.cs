@@ -1108,7 +1108,7 @@ public class Player : MonoBehaviour
 			int vE1=0;
 			
 			// The level index is advanced here, before the end screen is used, so Restart and
-			// ContinueGame already point at the next scene: on a win "game"+(level+1) loads the
+			// ContinueGame already point at the next scene: on a win Restart loads the scene of the
 			// following level, on a loss the same one.
 			Est.level = Est.level+1;
 			// 10 is one of the marker values checked at the top of this method.
@@ -1210,7 +1210,7 @@ public class Player : MonoBehaviour
 	}
 	
 	public void Restart(){
-		Application.LoadLevel("game"+(Est.level+1));	
+		Application.LoadLevel("game"+(Est.level%3+1));	
 	}
 	
 	

@@ -11,10 +11,21 @@ using Xunit;
 public class Base : IDisposable {
 	protected static Servidor servidor = new Servidor();
 	protected string pasta = Path.Combine(Path.GetTempPath(), "bolaazul-teste-" + Guid.NewGuid().ToString("N"));
+	// Est's statics as a fresh process has them, read before any test runs and put back before each.
+	static FieldInfo[] campos = typeof(Est).GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
+	static object[] iniciais = campos.Select(c => Copia(c.GetValue(null))).ToArray();
+
+	static object Copia(object v) {
+		Array a = v as Array;
+		if(a == null) return v;
+		a = (Array)a.Clone();
+		for(int i = 0; i < a.Length; i++) a.SetValue(Copia(a.GetValue(i)), i);
+		return a;
+	}
 
 	public Base() {
 		Motor.Zera();
-		typeof(Est).TypeInitializer.Invoke(null, null);
+		for(int i = 0; i < campos.Length; i++) campos[i].SetValue(null, Copia(iniciais[i]));
 		Player.fimGame = false;
 		Player.timeEntrada = 10;
 		Application.persistentDataPath = Path.Combine(pasta, "com.obtelix.bolaazul", "files");

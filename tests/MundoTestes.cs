@@ -180,11 +180,12 @@ public class MundoTestes : Base {
 	[Fact]
 	public void FpsContaQuadrosDesenhaESobreviveATrocaDeNivel() {
 		FPSDisplayScript f = Obj("fps", typeof(FPSDisplayScript)).GetComponent<FPSDisplayScript>();
-		Motor.Roda(1.5f);
-		Assert.InRange(f.lastFPS, 60, 62);
+		for(int i = 0; i < 120; i++) Motor.Frame(1 / 30f);
+		Assert.InRange(f.lastFPS, 30, 32);
 		Assert.Equal(f.lastFPS.ToString(), GUI.ultimo);
 		Application.LoadLevel("game1");
-		Motor.Frame();
+		Motor.Roda(2.1f);
 		Assert.True(f);
+		Assert.InRange(f.lastFPS, 60, 62);
 	}
 }

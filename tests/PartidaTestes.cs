@@ -203,9 +203,10 @@ public class PartidaTestes : Base {
 		Motor.Frame();
 		Clica("ultimaOkBt");
 		Assert.Equal("bolada", GameObject.Find("hqGO").transform.Find("comp").GetComponent<tk2dTextMesh>().text);
+		Est.level = 4;
 		new GameObject("r").AddComponent<BtRestart>().onClick();
 		Motor.Frame();
-		Assert.Equal("game4", Application.loadedLevelName);
+		Assert.Equal("game2", Application.loadedLevelName);
 	}
 
 	[Fact]

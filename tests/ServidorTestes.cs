@@ -111,13 +111,15 @@ public class ServidorTestes : Base {
 	public void RankingContaCliqueEscreveInstrucaoEAbreOPortal() {
 		Boot();
 		Titulo();
+		int antes = DateTime.Now.Minute;
 		Clica("rankBt");
+		int depois = DateTime.Now.Minute;
 		Assert.Equal(1, Est.d_clickranking);
 		Assert.Contains("\"clickranking\":\"1\"", Arquivo("usuario.txt"));
 		JSONNode i = JSON.Parse(Arquivo("instrucao.txt"));
 		Assert.Equal(1, i["idJogo"].AsInt);
 		Assert.Equal(0, i["idAcao"].AsInt);
-		Assert.InRange(i["minuto"].AsInt, (DateTime.Now.Minute + 59) % 60, 59);
+		Assert.Contains(i["minuto"].AsInt, new[] { antes, depois });
 		Assert.Equal("market://details?id=com.example.gameportal", Application.urls[0]);
 	}
 }
