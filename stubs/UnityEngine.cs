@@ -216,7 +216,6 @@ namespace UnityEngine {
 		public static float timeScale = 1;
 		public static float deltaTime { get; internal set; }
 		public static float time { get { return (float)Motor.tempo; } }
-		public static float timeSinceLevelLoad { get { return (float)Motor.desdeNivel; } }
 	}
 
 	public enum KeyCode { A = 97, Escape = 27 }
@@ -408,7 +407,7 @@ namespace UnityEngine {
 		internal static List<GameObject> destruir = new List<GameObject>();
 		internal static List<Rotina> rotinas = new List<Rotina>();
 		internal static List<Action> adiadas = new List<Action>();
-		internal static double tempo, desdeNivel;
+		internal static double tempo;
 
 		internal static List<T> Vivos<T>() where T : Component {
 			return objs.Where(g => g.activeInHierarchy).SelectMany(g => g.comps).OfType<T>().ToList();
@@ -427,7 +426,6 @@ namespace UnityEngine {
 		public static void Frame(float dt = 1 / 60f) {
 			Time.deltaTime = dt * Time.timeScale;
 			tempo += Time.deltaTime;
-			desdeNivel += Time.deltaTime;
 			Action[] a = adiadas.ToArray();
 			adiadas.Clear();
 			foreach(Action f in a) f();
@@ -449,7 +447,6 @@ namespace UnityEngine {
 				}
 				Application.loadedLevelName = Application.proximo;
 				Application.proximo = null;
-				desdeNivel = 0;
 			}
 		}
 		public static void Roda(float segundos) {
@@ -471,7 +468,7 @@ namespace UnityEngine {
 			adiadas.Clear();
 			Resources.prefabs.Clear();
 			PlayerPrefs.dados.Clear();
-			tempo = desdeNivel = 0;
+			tempo = 0;
 			Time.timeScale = 1;
 			Input.teclas.Clear();
 			Input.botao = Input.botaoDown = false;
