@@ -170,11 +170,11 @@ public class MundoTestes : Base {
 		Fase();
 		InterfaceG i = C<InterfaceG>("interfac");
 		i.setInterface(2, 125.7f, 300);
-		Assert.Equal(new[] { "vCheia", "vCheia", "vVazia" }, new[] { "vida0", "vida1", "vida2" }.Select(v => C<tk2dSprite>(v).atual));
+		Assert.Equal(new[] { "vCheia", "vCheia", "vVazia" }, new[] { "vida0", "vida1", "vida2" }.Select(Sprite));
 		Assert.Equal("02:05", C<tk2dTextMesh>("timeText").text);
 		Assert.Equal("300", C<tk2dTextMesh>("scoreText").text);
 		i.setGold(true);
-		Assert.Equal(new[] { "vCheiaD", "vVaziaD", "starD", "fTimerD", "pauseD" }, new[] { "vida1", "vida2", "star", "fTimer", "pauseBt" }.Select(v => C<tk2dSprite>(v).atual));
+		Assert.Equal(new[] { "vCheiaD", "vVaziaD", "starD", "fTimerD", "pauseD" }, new[] { "vida1", "vida2", "star", "fTimer", "pauseBt" }.Select(Sprite));
 	}
 
 	[Fact]
