@@ -54,7 +54,7 @@ public class Bola : MonoBehaviour {
 	}
 	
 	void Update () {
-		if(Player.fimGame)Die();
+		if(Player.fimGame && !toDie)Die();
 		if(Est.paused || Est.freeze) return;
 		if(toDie)return;
 		if(life <= 0)Die();

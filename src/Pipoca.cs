@@ -20,7 +20,7 @@ public class Pipoca : MonoBehaviour {
 	
 	void Update () {
 		// Runs before the pause check so popcorn is cleared when the game ends even while paused.
-		if(Player.fimGame){Die();}
+		if(Player.fimGame && !toDie){Die();}
 
 		if(Est.paused || Est.freeze){return;}
 

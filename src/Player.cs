@@ -354,7 +354,7 @@ public class Player : MonoBehaviour
 		// The ladder test is only made near the top of the floor's height span. On the first and
 		// last floors it is always made. posEscadas above 0.5 means the ladder is at the right
 		// wall, otherwise at the left, given as a fraction of asw.
-		if(floor == 0 || floor>= Est.heightFloors.Length-1 ||  (dados.hFloors[floor]-Est.heightFloors[Est.level%3][floor+1]) <transform.localPosition.y +5){
+		if(floor == 0 || floor>= Est.heightFloors[Est.level%3].Length-1 ||  (dados.hFloors[floor]-Est.heightFloors[Est.level%3][floor+1]) <transform.localPosition.y +5){
 			
 			if(Est.posEscadas[Est.level%3][floor]>0.5f){
 				if(transform.localPosition.x +0.1f>Est.posEscadas[Est.level%3][floor]*Est.asw*0.1f){

@@ -90,6 +90,8 @@ public class MundoTestes : Base {
 		Player.fimGame = true;
 		Motor.Frame();
 		Assert.Equal("die", Anim(b));
+		Motor.Roda(0.35f);
+		Assert.Equal(0, Est.numBalls);
 	}
 
 	[Fact]

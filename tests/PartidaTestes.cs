@@ -70,6 +70,13 @@ public class PartidaTestes : Base {
 		p.transform.localPosition = new Vector3(79, 12.1f, 0);
 		Motor.Frame();
 		Assert.Equal(-0.75f, p.transform.localScale.x);
+		Bate(p, Peca("chao", "2"));
+		p.transform.localPosition = new Vector3(85, 20, 0);
+		Passo(p, null, 100, 100, false);
+		Assert.NotEqual("subindo", anim.atual);
+		p.transform.localPosition = new Vector3(85, 55, 0);
+		Passo(p, null, 100, 100, false);
+		Assert.Equal("subindo", anim.atual);
 	}
 
 	[Fact]
