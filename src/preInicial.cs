@@ -57,6 +57,10 @@ public class preInicial : MonoBehaviour {
 	}
 	
 	
+	// Backslash and quote in a name or e-mail are escaped so the JSON sent to the server stays whole.
+	static string escapa(string s){
+		return (s ?? string.Empty).Replace("\\","\\\\").Replace("\"","\\\"");
+	}
 	public void enviaDados(){
 		StartCoroutine(enviaDadosServidor());
 	}
@@ -78,8 +82,8 @@ public class preInicial : MonoBehaviour {
 		JSONNode novoUser=new JSONNode();
 		string json="{";
 		json+="\"id\":"+Est.d_id+",";
-		json+="\"nome\":\""+Est.d_nome+"\",";
-		json+="\"email\":\""+Est.d_email+"\",";
+		json+="\"nome\":\""+escapa(Est.d_nome)+"\",";
+		json+="\"email\":\""+escapa(Est.d_email)+"\",";
 		json+="\"idFacebook\":\""+Est.d_idFacebook+"\",";
 		json+="\"pontos\":"+Est.d_pontos+",";
 		json+="\"codigodesconto\":\""+Est.d_codigodesconto+"\",";
