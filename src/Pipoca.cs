@@ -10,7 +10,6 @@ public class Pipoca : MonoBehaviour {
 
 	float vel = 10;
 	private AudioClip explode;
-	private static Dictionary<string, int> bw;
 
 
 	void Start () {

@@ -1252,8 +1252,4 @@ void tocaAfofa(){
         yield return new WaitForSeconds(tempo);
         a.Invoke();
     }
-	
-	static Dictionary<string,int> bx;
-	static Dictionary<string,int> bz;	
-	static Dictionary<string,int> ca;	
 }
