@@ -38,7 +38,6 @@ public class preInicial : MonoBehaviour {
 		StartCoroutine(sincronizaFacebookServidor());
 	}
 	public IEnumerator sincronizaFacebookServidor(){
-		int errorCode = 0;        
 		WWWForm ff = new WWWForm();
         ff.AddField("id",Est.d_idFacebook); 
         ff.AddField("idUser",Est.d_id); 
@@ -46,7 +45,6 @@ public class preInicial : MonoBehaviour {
 		WWW w= new WWW(Est.pathObtelix+"/amigos.php",ff);
 		yield return w;
 		if(w.error!=null){
-			errorCode = -1;            
 			yield return new WaitForSeconds(2f);
 			StartCoroutine(sincronizaFacebookServidor());
 		}else{
@@ -66,7 +64,6 @@ public class preInicial : MonoBehaviour {
 	}
 	public IEnumerator enviaDadosServidor(){
 		
-		int errorCode = 0;        
 		WWWForm ff = new WWWForm();
 		
 		
@@ -79,7 +76,6 @@ public class preInicial : MonoBehaviour {
 		}
 		
 		Debug.Log("IPMAN 5");
-		JSONNode novoUser=new JSONNode();
 		string json="{";
 		json+="\"id\":"+Est.d_id+",";
 		json+="\"nome\":\""+escapa(Est.d_nome)+"\",";
@@ -91,7 +87,7 @@ public class preInicial : MonoBehaviour {
 		json+="\"mortefase1\":"+Est.d_mortefase1+",";
 		json+="\"mortefase2\":"+Est.d_mortefase2+",";
 		json+="\"mortefase3\":"+Est.d_mortefase3+",";
-		json+="\"mortesgeral\":\""+(Est.d_mortesgeral)+"\",";
+		json+="\"mortesgeral\":\""+Est.d_mortesgeral+"\",";
 		json+="\"clickdesconto\":"+Est.d_clickdesconto+",";
 		json+="\"clickranking\":"+Est.d_clickranking+",";
 		json+="\"abriu\":"+Est.d_abriu+"";
@@ -105,7 +101,6 @@ public class preInicial : MonoBehaviour {
 		yield return w;
 		if(w.error!=null){
 			Debug.Log("IPMAN 7");
-			errorCode = -1;            
 			yield return new WaitForSeconds(2f);
 			StartCoroutine(enviaDadosServidor());
 		}else{
@@ -146,11 +141,9 @@ public class preInicial : MonoBehaviour {
 		}
 	}
 	public IEnumerator obtemDescontos(){
-		int errorCode = 0; 
 		WWW w= new WWW(Est.pathObtelix+"/descontos.txt");
 		yield return w;
 		if(w.error!=null){
-			errorCode = -1;            
 			yield return new WaitForSeconds(2f);
 			StartCoroutine(obtemDescontos());
 		}else{
