@@ -41,18 +41,17 @@ public class Botao : MonoBehaviour {
 			case "btSom":
 				if(Est.som){
 					Est.som = false;
-					GetComponent<tk2dSprite>().GetComponent<tk2dSprite>().SetSprite("btSoundoff");
+					GetComponent<tk2dSprite>().SetSprite("btSoundoff");
 				}else{
 					Est.som = true;
-					GetComponent<tk2dSprite>().GetComponent<tk2dSprite>().SetSprite("btSound");
+					GetComponent<tk2dSprite>().SetSprite("btSound");
 				}
 				// This pauses every AudioSource globally, not only music.
 				AudioListener.pause = !Est.som;
 			break;
 			
 			case "btDuv":
-				GameObject yo = GameObject.Find("duvScreen");
-				yo.transform.position = new Vector3(0f,0f,-6f);
+				GameObject.Find("duvScreen").transform.position = new Vector3(0f,0f,-6f);
 				GetComponent<tk2dSprite>().SetSprite("btDuv2");
 				if(GameObject.Find("logo"))
 					GameObject.Find("logo").GetComponent<tk2dSprite>().SetSprite("totorial");

@@ -27,7 +27,7 @@ public class CineGuy : MonoBehaviour {
 	}
 	
 	void jogaPipoca(){
-		GameObject b = (GameObject) Instantiate(pipoca, transform.position + Vector3.up*3 + Vector3.back*4, Quaternion.identity) as GameObject;
+		GameObject b = (GameObject) Instantiate(pipoca, transform.position + Vector3.up*3 + Vector3.back*4, Quaternion.identity);
 		b.transform.parent = Est.elements;
 	}
 	

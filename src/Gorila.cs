@@ -40,7 +40,7 @@ public class Gorila : MonoBehaviour {
 	
 	void jogaBola(){
 		lastT = 1;
-		GameObject b = (GameObject) Instantiate(bolaP, transform.position + Vector3.up*4 + Vector3.back*4, Quaternion.identity) as GameObject;
+		GameObject b = (GameObject) Instantiate(bolaP, transform.position + Vector3.up*4 + Vector3.back*4, Quaternion.identity);
 		b.transform.parent = Est.elements;
 	}
 	

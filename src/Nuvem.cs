@@ -14,7 +14,7 @@ public class Nuvem : MonoBehaviour {
 		transform.position += Vector3.right*vel*Time.deltaTime;
 
 		// Past x 160 the cloud wraps to the left side at a random height.
-		if(transform.localPosition.x>(160)){
+		if(transform.localPosition.x>160){
 			transform.localPosition = new Vector3(-55,Random.Range(50,180),9);
 		}
 	}

@@ -623,7 +623,7 @@ public class Player : MonoBehaviour
 				print("aaa");
 				// The delay lets the hit animation show first. EndGame may also be queued by
 				// FimFase2; the marker check in EndGame stops it running twice.
-				setTimeout(new metodo(EndGame), 0.3f);
+				setTimeout(EndGame, 0.3f);
 			}
 		}
 		
@@ -717,7 +717,7 @@ public class Player : MonoBehaviour
 				
 				Time.timeScale = 0.01f;
 				
-				setTimeout(new metodo(ChangeTimeScale), 0.001f);
+				setTimeout(ChangeTimeScale, 0.001f);
 			}
 			
 			break;
@@ -744,7 +744,7 @@ public class Player : MonoBehaviour
 			
 		case "setBuraco":
 			
-			Est.numBuracoSaida = c.gameObject.name.Split(new char[1]{'_'})[1];
+			Est.numBuracoSaida = c.gameObject.name.Split('_')[1];
 			
 			break;
 			
@@ -930,14 +930,14 @@ public class Player : MonoBehaviour
 		
 		// WaitForSeconds is scaled time, so these delays stretch whenever timeScale is below 1
 		// (FimFase sets 0.8).
-		setTimeout(new metodo(FimFase), 3.9f);	
+		setTimeout(FimFase, 3.9f);	
 	}
 	
 	void FimFase(){
 		
 		Time.timeScale = 0.8f;
 		
-		setTimeout(new metodo(FimFase2), 0.2f);	
+		setTimeout(FimFase2, 0.2f);	
 		
 		audio.PlayOneShot(gorilaC);
 	}
@@ -948,13 +948,13 @@ public class Player : MonoBehaviour
 
 		if(Est.level%3 <2){
 		GameObject.Find("Namorada").GetComponent<tk2dSpriteAnimator>().Play("raptada");
-			setTimeout(new metodo(PlayPuloGorila), 0.88f);
+			setTimeout(PlayPuloGorila, 0.88f);
 		GameObject.Find("estaticos").animation.Play("fimOusado");
-		setTimeout(new metodo(EndGame), 2);
+		setTimeout(EndGame, 2);
 		}else{
-			setTimeout(new metodo(EndGame), 6.6f);
-			setTimeout(new metodo(PlayBeijo), 1f);
-			setTimeout(new metodo(PlayVermelho), 3.5f);
+			setTimeout(EndGame, 6.6f);
+			setTimeout(PlayBeijo, 1f);
+			setTimeout(PlayVermelho, 3.5f);
 			GameObject.Find("estaticos").animation.Play("fimOusadoFinal");
 			transform.position+= new Vector3(0,0,-40);
 		}
@@ -1001,7 +1001,7 @@ public class Player : MonoBehaviour
 			}
 			
 			Est.mortesgeral[Est.level]++;
-			setTimeout(new metodo(tocaAfofa), 0.9f);
+			setTimeout(tocaAfofa, 0.9f);
 		}
 		
 		mainMusic.Stop();
@@ -1027,7 +1027,7 @@ public class Player : MonoBehaviour
 		tr = Est.endScreen.transform.Find("pontos2");
 		txt = tr.GetComponent<tk2dTextMesh>();
 		
-		txt.text =((int)Est.scoreTotal).ToString();;
+		txt.text =((int)Est.scoreTotal).ToString();
 		
 		
 		tr = Est.endScreen.transform.Find("pontosFase");
@@ -1065,7 +1065,7 @@ public class Player : MonoBehaviour
 		
 		tr = Est.endScreen.transform.Find("bolasDest");
 		
-		tr.GetComponent<tk2dTextMesh>().text = (int)(bolasDestruidas)+"";
+		tr.GetComponent<tk2dTextMesh>().text = (int)bolasDestruidas+"";
 		
 		tr = Est.endScreen.transform.Find("itensCol");
 		
@@ -1240,7 +1240,7 @@ void tocaAfofa(){
 	void OnApplicationPause(bool _pause)
     {
   		// The listener stays paused while sound is turned off.
-  		AudioListener.pause = Est.som ? false : true;
+  		AudioListener.pause = !Est.som;
 		if(Est.audioE)Est.Pause();
 	}
 	
