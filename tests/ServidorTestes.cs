@@ -3,7 +3,7 @@ using SimpleJSON;
 using UnityEngine;
 using Xunit;
 
-// Jobs that talk to the game's server stand-in: the discount table, sync, sign-in, code, ranking.
+// What talks to the game's server stand-in: the discount table, sync, sign-in, code, ranking.
 public class ServidorTestes : Base {
 	[Fact]
 	public void TabelaDeDescontosBuscadaSemDataOuComDataVelha() {
