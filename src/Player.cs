@@ -1021,8 +1021,7 @@ public class Player : MonoBehaviour
 		tr = Est.endScreen.transform.Find("pontos1");
 		tk2dTextMesh txt = tr.GetComponent<tk2dTextMesh>();
 		
-		int f = (int)Est.scoreTotal;
-		txt.text =f.ToString();
+		txt.text =((int)Est.scoreTotal).ToString();
 		
 		tr = Est.endScreen.transform.Find("pontos2");
 		txt = tr.GetComponent<tk2dTextMesh>();
@@ -1105,7 +1104,7 @@ public class Player : MonoBehaviour
 				
 			}
 			
-			int vE1=0;
+			int total=0;
 			
 			// The level index is advanced here, before the end screen is used, so Restart and
 			// ContinueGame already point at the next scene: on a win Restart loads the scene of the
@@ -1113,10 +1112,10 @@ public class Player : MonoBehaviour
 			Est.level = Est.level+1;
 			// 10 is one of the marker values checked at the top of this method.
 			vidas = 10;
-			vE1 =(int) Est.scoreTotal;
+			total =(int) Est.scoreTotal;
 			
-			if(Est.d_pontos<vE1){
-				Est.d_pontos = vE1;
+			if(Est.d_pontos<total){
+				Est.d_pontos = total;
 			}
 		}else{
 			tr = Est.endScreen.transform.Find("nextFaseBt");
