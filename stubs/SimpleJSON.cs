@@ -22,7 +22,7 @@ namespace SimpleJSON {
 		string chave;
 		bool falta;
 
-		public JSONNode() {}
+		JSONNode() {}
 		JSONNode(JSONNode pai, string chave) {
 			this.pai = pai;
 			this.chave = chave;

@@ -270,8 +270,7 @@ namespace UnityEngine {
 			GameObject g;
 			if(prefabs.TryGetValue(path, out g)) return g;
 			string f = Path.Combine(AppContext.BaseDirectory, "Resources", path);
-			foreach(string ext in new[] { ".txt", ".json" })
-				if(File.Exists(f + ext)) return new TextAsset { name = Path.GetFileName(path), text = File.ReadAllText(f + ext) };
+			if(File.Exists(f + ".txt")) return new TextAsset { name = Path.GetFileName(path), text = File.ReadAllText(f + ".txt") };
 			if(File.Exists(f + ".wav")) return new AudioClip { name = Path.GetFileName(path) };
 			return null;
 		}
